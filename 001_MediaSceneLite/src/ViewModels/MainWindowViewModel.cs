@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using Dymbrary.DataTemplateSelectors;
+using Dymbrary.ViewModels;
+using MediaScene.Core.Model;
+using MediaScene.Core.Utils;
+using Prism.Commands;
+using System.Windows;
+using System.Windows.Input;
+
+namespace MediaScene.Lite.ViewModels
+{
+    /// <summary>
+    /// Root view model: loads settings and the first configured scene, and owns close-button
+    /// visibility and rotation state.
+    /// </summary>
+    public class MainWindowViewModel:BaseViewModel
+    {
+        private bool _isCloseButtonVisible;
+        public Boolean IsCloseButtonVisible
+        {
+            get { return _isCloseButtonVisible; }
+            set
+            {
+                _isCloseButtonVisible = value;
+                OnPropertyChanged("IsCloseButtonVisible");
+            }
+        }
+
+        private Rotate _rotateState;
+        public Rotate RotateState
+        {
+            get { return _rotateState; }
+            set
+            {
+                _rotateState = value;
+                OnPropertyChanged("RotateState");
+            }
+        }
+
+
+        private List<SceneViewModel> _scenes;
+        private SceneViewModel _scene;
+        public SceneViewModel CurrentScene
+        {
+            get { return _scene; }
+            set
+            {
+                _scene = value;
+                OnPropertyChanged("CurrentScene");
+            }
+        }
+
+        public ICommand RotateCommand { get; set; }
+        public ICommand BactButtonComputeCommand { get; set; }
+        private int _index;
+        public MainWindowViewModel()
+        {
+            // Settings must be loaded before IsClosable is read.
+            SettingsManager.GetData();
+            IsCloseButtonVisible = SettingsManager.IsClosable;
+
+            // With no config or no scenes, CurrentScene stays null.
+            if (ConfigManager.ConfigInstance != null && ConfigManager.ConfigInstance.Scenes.Count > 0)
+            {
+                var source = new SceneViewModel();
+                source.LoadDatas(ConfigManager.GetNextScene());
+                CurrentScene = source;
+                _index = 0;
+            }
+
+            RotateCommand = new DelegateCommand(OnRotate);
+            BactButtonComputeCommand = new DelegateCommand(OnBackButtonCompute);
+        }
+
+        /// <summary>
+        /// Ends the app by killing the process, as Alt+F4 does in MainWindow.
+        /// </summary>
+        private void OnBackButtonCompute()
+        {
+            Process.GetCurrentProcess().Kill();
+        }
+
+
+        /// <summary>
+        /// Toggles between Normal and Rotated; any other Rotate value throws
+        /// ArgumentOutOfRangeException.
+        /// </summary>
+        void OnRotate()
+        {
+            switch (RotateState)
+            {
+                case Rotate.Normal:
+                    RotateState = Rotate.Rotated;
+                    break;
+                case Rotate.Rotated:
+                    RotateState = Rotate.Normal;
+                    break;
+                default:
+                    throw new ArgumentOutOfRangeException();
+            }
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace MediaScene.Lite.Views.UiElements
+{
+    /// <summary>
+    /// Lookless control whose look comes from the default style keyed to this type.
+    /// </summary>
+    public class FullScreenButton :Control
+    {
+        static FullScreenButton()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(FullScreenButton), new FrameworkPropertyMetadata(typeof(FullScreenButton)));
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace MediaScene.Lite.Views.UiElements
+{
+    /// <summary>
+    /// Lookless control whose look comes from the default style keyed to this type.
+    /// </summary>
+    public class ImgMediumSliderButton:Control
+    {
+        static ImgMediumSliderButton()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(ImgMediumSliderButton), new FrameworkPropertyMetadata(typeof(ImgMediumSliderButton)));
+        }
+    }
+}
