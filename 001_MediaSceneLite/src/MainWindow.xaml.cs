@@ -26,6 +26,11 @@ namespace MediaScene.Lite
             InitializeComponent();
 
             ViewModel = new MainWindowViewModel();
+            ViewModel.PropertyChanged += (sender, args) =>
+            {
+                if (args.PropertyName == "RotateState")
+                    VisualStateManager.GoToElementState(grid, ViewModel.RotateState.ToString(), true);
+            };
 
             // The shared splash screen is collapsed as soon as the main window has been built.
             Core.SplashScreen.GetInstance().Visibility = Visibility.Collapsed;
@@ -53,6 +58,15 @@ namespace MediaScene.Lite
         {
             // Killing the process ends it at once, so no Closing or shutdown handlers run.
             Process.GetCurrentProcess().Kill();
+        }
+
+        /// <summary>
+        /// Any touch counts as use: the scene and idle timers start again.
+        /// </summary>
+        private void OnUse(object sender, MouseButtonEventArgs e)
+        {
+            SettingsManager.RestartTimer(SettingsManager.SceneSwitcher);
+            SettingsManager.RestartTimer(SettingsManager.POIMinimizerTimer);
         }
 
         private void ScreenSaver_OnKeyDown(object sender, KeyEventArgs e)

@@ -5,7 +5,6 @@ using System.Windows;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using Prism.Mef;
-using Prism.Modularity;
 using System.ComponentModel.Composition.Primitives;
 
 #endregion

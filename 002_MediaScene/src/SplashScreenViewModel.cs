@@ -4,9 +4,8 @@ using System.Windows.Threading;
 using System.Threading.Tasks;
 using Bellabex.LicenseCheck;
 using Bellabex.LicenseCheck.Rights;
-using Bellabex.Modules.SplashScreen.Models;
 using Bellabex.Modules.SplashScreen.ViewModels;
-using Norbezo.Utils;
+using Dymbrary.Utils;
 using NLog;
 using Utils = Bellabex.LicenseCheck.Utils;
 using System.Net;
@@ -308,7 +307,7 @@ namespace MediaScene
                 {
                     try
                     {
-                       Norbezo.Archive.GzipManager.ExtractZipFile
+                       Dymbrary.Archive.GzipManager.ExtractZipFile
                         (
                             Path.Combine(Path.GetTempPath(), App.PackageId) + "\\mediascene_data.dym",
                             Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Bellabex\\" + App.PackageId + "\\",

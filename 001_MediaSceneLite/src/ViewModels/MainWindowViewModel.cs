@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Dymbrary.DataTemplateSelectors;
 using Dymbrary.ViewModels;
 using MediaScene.Core.Model;
 using MediaScene.Core.Utils;
@@ -52,6 +51,10 @@ namespace MediaScene.Lite.ViewModels
             }
         }
 
+        public string LogoPath { get; }
+        public bool IsLogoVisible { get; }
+        public bool IsInDemoMode { get; }
+
         public ICommand RotateCommand { get; set; }
         public ICommand BactButtonComputeCommand { get; set; }
         private int _index;
@@ -70,8 +73,29 @@ namespace MediaScene.Lite.ViewModels
                 _index = 0;
             }
 
+            LogoPath = ConfigManager.ConfigInstance?.LogoPath;
+            IsLogoVisible = !SettingsManager.IsLogoHidden;
+            IsInDemoMode = ConfigManager.IsInDemoMode;
+
             RotateCommand = new DelegateCommand(OnRotate);
             BactButtonComputeCommand = new DelegateCommand(OnBackButtonCompute);
+
+            SettingsManager.StartSceneTimer(OnSceneTimer);
+            SettingsManager.StartPoiMinimizerTimer((sender, args) => CurrentScene?.CloseAll());
+        }
+
+        /// <summary>
+        /// Moves to the next scene, unless a point of interest is open.
+        /// </summary>
+        private void OnSceneTimer(object sender, EventArgs e)
+        {
+            if (!ConfigManager.IsSwitchable || CurrentScene == null)
+                return;
+
+            CurrentScene.UnloadMediaElement?.Execute(null);
+            var source = new SceneViewModel();
+            source.LoadDatas(ConfigManager.GetNextScene());
+            CurrentScene = source;
         }
 
         /// <summary>

@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using Dymbrary.DataTemplateSelectors;
+using MediaScene.Core.Utils;
 using MediaScene.Lite.ViewModels;
 using Prism.Commands;
 
@@ -27,12 +27,14 @@ namespace MediaScene.Lite.Views
         public Scene()
         {
             Loaded +=OnLoaded;
+            // Each new scene's view model gets the command too, not only the first one.
+            DataContextChanged += (sender, args) => OnLoaded(sender, null);
         }
 
         /// <summary>
         /// Acts only if the part myMediaElement is a UserControl whose content is currently a
         /// MediaElement. The selector cast throws if the selector is not a
-        /// MediaTypeTemplateSelector.
+        /// BackgroundTemplateSelector.
         /// </summary>
         private void ExecuteMethod()
         {
@@ -42,7 +44,7 @@ namespace MediaScene.Lite.Views
             {
                 FindVisualChild<UserControl>(this);
 
-                var dddd = (MediaTypeTemplateSelector)ctr2.ContentTemplateSelector;
+                var dddd = (BackgroundTemplateSelector)ctr2.ContentTemplateSelector;
                 DataTemplate template = dddd.VideoTemplate;
 
                 if (ctr2.Content is MediaElement)

@@ -19,6 +19,11 @@ namespace MediaScene.Core.Model
         /// <summary>
         /// 第三种状态：全屏放映
         /// </summary>
-        Fullscreen = 2
+        Fullscreen = 2,
+
+        // The player's names for the same three states.
+        Unselected = Minimize,
+        Medium = Maximized,
+        Selected = Fullscreen
     }
 }

@@ -1,0 +1,9 @@
+namespace MediaScene.Core.Interfaces
+{
+    /// <summary>
+    /// A point of interest as the player shows it.
+    /// </summary>
+    public interface IPoi
+    {
+    }
+}
