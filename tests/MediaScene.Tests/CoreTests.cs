@@ -13,36 +13,8 @@ using Xunit;
 namespace MediaScene.Tests
 {
     /// <summary>Core's loading, on data that each test writes in a data folder of its own.</summary>
-    public class CoreTests : IDisposable
+    public class CoreTests : DataFolderTest
     {
-        protected readonly string Data = Path.Combine(Path.GetTempPath(), "mediascene-" + Guid.NewGuid().ToString("N")) + "/";
-
-        public CoreTests()
-        {
-            ConfigManager.DataFolder = Data;
-            CacheManager.Initialize(Data);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(Data, true);
-        }
-
-        protected static void Touch(string path)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, "");
-        }
-
-        protected static void WritePoi(string dir, string mediaType, params string[] files)
-        {
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "config.xml"),
-                "<Poi><PosX>0.5</PosX><PosY>0.25</PosY><Size>20</Size><Color>#FF0000</Color><MediaType>" + mediaType + "</MediaType></Poi>");
-            foreach (var file in files)
-                Touch(Path.Combine(dir, file));
-        }
-
         [Fact]
         public void LoadConfigReadsLogoScenesAndPois()
         {
