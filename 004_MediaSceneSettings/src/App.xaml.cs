@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Threading;
 using Dymbrary.Utils;
-using Dymension.LicenseCheck.Rights;
+using Bellabex.LicenseCheck.Rights;
 using NLog;
 
 namespace MediaScene.Settings

@@ -1,6 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Windows.Media;
-using Norbezo.ViewModels;
+using Dymbrary.ViewModels;
 
 namespace MediaScene.Settings.Models
 {

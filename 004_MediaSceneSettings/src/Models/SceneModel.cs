@@ -1,5 +1,4 @@
 using Dymbrary.ViewModels;
-using MediaScene.Settings.Models.Enums;
 using System.Windows;
 using System.Windows.Resources;
 
@@ -8,12 +7,12 @@ namespace MediaScene.Settings.Models
     public class SceneModel : BaseViewModel
     {
         /// <summary>
-        /// A new scene reports "Default" as its name until a name is set, while the directory and
-        /// background start null.
+        /// A new scene reports "Default" as its name until a name is set, while the directory
+        /// starts null and the background has no media yet.
         /// </summary>
         private string _sceneName = "Default";
         private string _sceneDirectory;
-        private Background _sceneBackground;
+        private Background _sceneBackground = new ImageBackground();
 
         public string SceneName
         {

@@ -5,7 +5,7 @@ using Prism.Commands;
 
 namespace MediaScene.Settings.ViewModels
 {
-    public class ImageMediaViewModel : Norbezo.ViewModels.BaseViewModel
+    public class ImageMediaViewModel : Dymbrary.ViewModels.BaseViewModel
     {
         private string _picturePath;
         /// <summary>

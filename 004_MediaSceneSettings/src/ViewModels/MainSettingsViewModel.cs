@@ -10,7 +10,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Xml;
 using System.Xml.Linq;
-using Norbezo.ViewModels;
+using Dymbrary.ViewModels;
 using Bellabex.LicenseCheck;
 using Bellabex.LicenseCheck.Models;
 using Bellabex.LicenseCheck.Rights;

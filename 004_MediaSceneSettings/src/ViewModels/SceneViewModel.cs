@@ -8,8 +8,8 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using Norbezo.ViewModels;
-using Norbezo.UiElements;
+using Dymbrary.ViewModels;
+using Dymbrary.UiElements;
 using Emgu.CV.CvEnum;
 
 namespace MediaScene.Settings.ViewModels
@@ -62,7 +62,11 @@ namespace MediaScene.Settings.ViewModels
             get => _currentPin;
             set
             {
+                if (_currentPin != null)
+                    _currentPin.IsSelected = false;
                 _currentPin = value;
+                if (_currentPin != null)
+                    _currentPin.IsSelected = true;
                 OnPropertyChanged("CurrentPin");
             }
         }
@@ -243,8 +247,6 @@ namespace MediaScene.Settings.ViewModels
         {
             errorMsg = "";
             PicNotFilled = false;
-            // A null background passes this check, although Save later reads
-            // SceneBackground.MediaPath.
             if (Model.SceneBackground != null && string.IsNullOrEmpty(Model.SceneBackground.MediaPath))
             {
                 PicNotFilled = string.IsNullOrEmpty(Model.SceneBackground.MediaPath);

@@ -9,9 +9,8 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Prism.Mvvm;
-using Norbezo.Utils;
-using Norbezo.ViewModels;
+using Dymbrary.Utils;
+using Dymbrary.ViewModels;
 using MediaScene.Core.Utils;
 
 namespace MediaScene.Settings.ViewModels
@@ -339,7 +338,7 @@ namespace MediaScene.Settings.ViewModels
             }
             else
             {
-                Norbezo.UiElements.BellatixMessageBox.Show($"Avec votre licence actuelle, vous ne pouvez pas créér plus de {App.MediaSceneRights.RightDetail.SceneLimit} scène(s)\n" +
+                Dymbrary.UiElements.BellatixMessageBox.Show($"Avec votre licence actuelle, vous ne pouvez pas créér plus de {App.MediaSceneRights.RightDetail.SceneLimit} scène(s)\n" +
                                                 "Veuillez contacter Bellabex si vous voulez en créér plus");
             }
         }

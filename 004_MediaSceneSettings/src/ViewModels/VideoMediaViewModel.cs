@@ -10,11 +10,10 @@ using System.Windows.Media.Imaging;
 using Emgu.CV.CvEnum;
 using Microsoft.Win32;
 using Prism.Commands;
-using Prism.Mvvm;
-using Norbezo.Utils;
+using Dymbrary.Utils;
 using MediaScene.Core.Utils;
-using Norbezo.ViewModels;
-using Norbezo.UiElements;
+using Dymbrary.ViewModels;
+using Dymbrary.UiElements;
 
 namespace MediaScene.Settings.ViewModels
 {

@@ -29,8 +29,9 @@ namespace MediaScene.Settings.Views
 
 		private void OnUnloaded(object sender, RoutedEventArgs routedEventArgs)
 		{
-			// The designer supplies no view model.
-			if (!DesignerProperties.GetIsInDesignMode(this))
+			// The designer supplies no view model, nor does a view whose image was removed from
+			// its list, since its DataContext is then disconnected.
+			if (!DesignerProperties.GetIsInDesignMode(this) && this.ViewModel != null)
 			{
 				this.ViewModel.DeleteEvent -= this.ViewModelOnDeleteEvent;
 				this.Dispose();
@@ -50,8 +51,9 @@ namespace MediaScene.Settings.Views
 		private void ViewModelOnDeleteEvent(object sender, EventArgs eventArgs)
 		{
 			// Removing a handler that is not attached does nothing, so this path and Unloaded can
-			// both run.
-			this.ViewModel.DeleteEvent -= this.ViewModelOnDeleteEvent;
+			// both run. The sender is used, as the pin may already have removed the image from
+			// its list and so disconnected this view's DataContext.
+			((ImageMediaViewModel)sender).DeleteEvent -= this.ViewModelOnDeleteEvent;
 			this.Dispose();
 		}
 

@@ -1,4 +1,3 @@
-using MediaScene.Core.Services;
 using MediaScene.Settings.ViewModels;
 using System.Windows;
 using System.Windows.Controls;

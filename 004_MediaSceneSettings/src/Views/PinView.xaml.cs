@@ -21,6 +21,23 @@ namespace MediaScene.Settings.Views
 		{
 			this._deltaY = 0;
 			InitializeComponent();
+			// The current pin shows in the Selected state.
+			this.DataContextChanged += (sender, args) =>
+			{
+				if (!(args.NewValue is PinViewModel viewModel))
+					return;
+				viewModel.PropertyChanged += (model, e) =>
+				{
+					if (e.PropertyName == "IsSelected")
+						this.ShowSelection(viewModel);
+				};
+				this.ShowSelection(viewModel);
+			};
+		}
+
+		private void ShowSelection(PinViewModel viewModel)
+		{
+			VisualStateManager.GoToElementState(this.Calque_1, viewModel.IsSelected ? "Selected" : "Default", true);
 		}
 
 		public PinViewModel ViewModel

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Threading;
-using MediaScene.Core.Services;
 using MediaScene.Settings.ViewModels;
 
 namespace MediaScene.Settings.Views
