@@ -80,12 +80,12 @@ namespace MediaScene.Lite.Views.Poi
         }
 
         /// <summary>
-        /// Precondition: DataContext is a PoiViewModel, otherwise ViewModel is null and this
-        /// throws.
+        /// A view unloaded with its scene has a disconnected DataContext, and so no ViewModel:
+        /// there is then nothing to unsubscribe from.
         /// </summary>
         private void OnUnloaded(object sender, RoutedEventArgs e)
         {
-            if (!DesignerProperties.GetIsInDesignMode(this))
+            if (!DesignerProperties.GetIsInDesignMode(this) && ViewModel != null)
             {
                 ViewModel.PropertyChanged -= ViewModelOnPropertyChanged;
             }

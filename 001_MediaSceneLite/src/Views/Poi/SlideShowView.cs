@@ -45,7 +45,9 @@ namespace MediaScene.Lite.Views.Poi
 
         private void OnUnloaded(object sender, RoutedEventArgs e)
         {
-            ViewModel.PropertyChanged -= ViewModelOnPropertyChanged;
+            // A view unloaded with its scene has a disconnected DataContext, and so no ViewModel.
+            if (ViewModel != null)
+                ViewModel.PropertyChanged -= ViewModelOnPropertyChanged;
         }
 
         private void OnLoaded(object sender, RoutedEventArgs e)

@@ -57,7 +57,9 @@ namespace MediaScene.Lite.Views.Poi
                 // Clearing Source closes the media after stopping it.
                 _previewMediaElement.Source = null;
                 _previewMediaElement = null;
-                ViewModel.PropertyChanged -= ViewModelOnPropertyChanged;
+                // A view unloaded with its scene has a disconnected DataContext, and so no ViewModel.
+                if (ViewModel != null)
+                    ViewModel.PropertyChanged -= ViewModelOnPropertyChanged;
             }
         }
 
