@@ -34,7 +34,8 @@ namespace MediaScene.Settings.Views
 		{
 			// New content may not be measured yet. This polls every 100 ms until the width is
 			// non-zero, refreshes once and stops. While the width stays 0 it keeps polling, and
-			// each update starts another timer.
+			// each update starts another timer. When the scene is left (no view model, as when
+			// the main settings are shown) it stops.
 			this.Background.Dispatcher.BeginInvoke(DispatcherPriority.Render, ((Action)(() =>
 			{
 				var timer = new DispatcherTimer();
@@ -43,7 +44,9 @@ namespace MediaScene.Settings.Views
 				{
 					this.Background.Dispatcher.Invoke(((Action)(() =>
 					{
-						if (this.Background.ActualWidth != 0)
+						if (ViewModel == null)
+							timer.Stop();
+						else if (this.Background.ActualWidth != 0)
 						{
 							ViewModel.Refresh(this.Background.ActualWidth, this.Background.ActualHeight);
 							timer.Stop();
