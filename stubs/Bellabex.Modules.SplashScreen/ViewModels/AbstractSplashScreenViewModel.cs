@@ -3,6 +3,7 @@
 using System;
 using System.Collections.ObjectModel;
 using Dymbrary.ViewModels;
+using Prism.Commands;
 
 namespace Bellabex.Modules.SplashScreen.ViewModels
 {
@@ -56,25 +57,11 @@ namespace Bellabex.Modules.SplashScreen.ViewModels
     {
         public ButtonViewModel(Action action, string content)
         {
-            Command = new ActionCommand(action);
+            Command = new DelegateCommand(action);
             Content = content;
         }
 
         public System.Windows.Input.ICommand Command { get; }
         public string Content { get; }
-
-        private class ActionCommand : System.Windows.Input.ICommand
-        {
-            private readonly Action _action;
-
-            public ActionCommand(Action action)
-            {
-                _action = action;
-            }
-
-            public event EventHandler CanExecuteChanged;
-            public bool CanExecute(object parameter) => true;
-            public void Execute(object parameter) => _action();
-        }
     }
 }
