@@ -1,4 +1,8 @@
 // Stand-in for Dymbrary.Extensions of the maker's library: the extension methods the player calls.
+// IsPastBoundaryNoTolerance reads its vector as the growth of the element beyond its own box when
+// it opens, in the element's coordinates: to the right when X is positive (to the left when
+// negative), down when Y is positive (up when negative). PoiView hands it (2 × width, −2.5 × height):
+// opened, a POI takes three times its box's width and 3.5 times its height, up and to the right.
 using System.Windows;
 
 namespace Dymbrary.Extensions
@@ -11,16 +15,18 @@ namespace Dymbrary.Extensions
         }
 
         /// <summary>
-        /// Whether the element, grown by <paramref name="growth"/> (to the right and down when
-        /// positive, to the left and up when negative), passes the container's bounds; the
-        /// correction is by how much it does, to subtract from its offset.
+        /// Whether the element, grown by <paramref name="growth"/>, passes the container's bounds;
+        /// the correction is by how much it does, in the element's coordinates (a container turned
+        /// round turns it back), to subtract from its offset.
         /// </summary>
         public static bool IsPastBoundaryNoTolerance(this FrameworkElement element, FrameworkElement container, out Vector correction, Vector growth)
         {
-            var topLeft = element.TranslatePoint(new Point(0, 0), container);
-            correction = new Vector(
-                Past(topLeft.X + System.Math.Min(0, growth.X), topLeft.X + element.ActualWidth + System.Math.Max(0, growth.X), container.ActualWidth),
-                Past(topLeft.Y + System.Math.Min(0, growth.Y), topLeft.Y + element.ActualHeight + System.Math.Max(0, growth.Y), container.ActualHeight));
+            var grown = new Rect(System.Math.Min(0, growth.X), System.Math.Min(0, growth.Y),
+                element.ActualWidth + System.Math.Abs(growth.X), element.ActualHeight + System.Math.Abs(growth.Y));
+            var bounds = element.TransformToVisual(container).TransformBounds(grown);
+            var past = new Point(Past(bounds.Left, bounds.Right, container.ActualWidth), Past(bounds.Top, bounds.Bottom, container.ActualHeight));
+            var back = container.TransformToVisual(element);
+            correction = back.Transform(past) - back.Transform(new Point(0, 0));
             return correction != new Vector(0, 0);
         }
 
