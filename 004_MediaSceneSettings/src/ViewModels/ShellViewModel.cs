@@ -259,8 +259,7 @@ namespace MediaScene.Settings.ViewModels
                         scene.Save(CacheManager.CurrentCache);
                     });
                     // errorMsg is only set by validation, so after a successful validation this is
-                    // always true. Exceptions in Save fault the task, and the popup then still
-                    // reports success.
+                    // always true. Exceptions in Save fault the task, and the popup reports them.
                     if (string.IsNullOrEmpty(errorMsg))
                     {
                         Unload();
@@ -273,6 +272,8 @@ namespace MediaScene.Settings.ViewModels
                 }
             }).ContinueWith(delegate(Task task)
             {
+                if (task.IsFaulted)
+                    errorMsg = task.Exception.Flatten().InnerException.Message;
                 Application.Current.Dispatcher.Invoke(() =>
                 {
                     ErrorMsg = string.IsNullOrEmpty(errorMsg) ? "Sauvegarde effectuée" : errorMsg;
