@@ -361,12 +361,12 @@ namespace MediaScene.Settings.ViewModels
             try
             {
                 // The suffix test ignores case and has no dot, so a name like "xmp4" also matches.
-                // The ".wmv" extension is not matched here, although Browse offers it.
                 var mediaFile = Directory.GetFiles(path, "*.*").FirstOrDefault(file =>
                     file.ToLower().EndsWith("png", StringComparison.Ordinal) || file.ToLower().EndsWith("jpg", StringComparison.Ordinal) ||
                     file.ToLower().EndsWith("jpeg", StringComparison.Ordinal) || file.ToLower().EndsWith("bmp", StringComparison.Ordinal) ||
                     file.ToLower().EndsWith("mpeg", StringComparison.Ordinal) || file.ToLower().EndsWith("avi", StringComparison.Ordinal) ||
-                    file.ToLower().EndsWith("mp4", StringComparison.Ordinal) || file.ToLower().EndsWith("mov", StringComparison.Ordinal));
+                    file.ToLower().EndsWith("mp4", StringComparison.Ordinal) || file.ToLower().EndsWith("mov", StringComparison.Ordinal) ||
+                    file.ToLower().EndsWith("wmv", StringComparison.Ordinal));
 
                 if (mediaFile != null)
                 {
