@@ -77,6 +77,12 @@ namespace MediaScene
                             ConfigManager.LoadConfig();
                         }).ContinueWith(task =>
                         {
+                            if (task.IsFaulted)
+                            {
+                                LogManager.GetCurrentClassLogger().Error(task.Exception);
+                                _running = false;
+                                return;
+                            }
                             Dispatcher.Invoke(() =>
                             {
                                 var bootstrapper = new Bootstrapper();

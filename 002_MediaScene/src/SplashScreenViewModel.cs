@@ -307,22 +307,25 @@ namespace MediaScene
                 {
                     try
                     {
+                        if (args.Error != null)
+                            throw args.Error;
                        Dymbrary.Archive.GzipManager.ExtractZipFile
                         (
                             Path.Combine(Path.GetTempPath(), App.PackageId) + "\\mediascene_data.dym",
                             Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Bellabex\\" + App.PackageId + "\\",
                             null
                         );
+                        _dataDownloaded = true;
                     }
-                    catch (Exception)
+                    catch (Exception e1)
                     {
+                        LogManager.GetCurrentClassLogger().Error(e1);
                     }
 
                     LogManager.GetCurrentClassLogger().Info(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Bellabex\\" + App.PackageId + "\\");
 
                     DownloadProgress = 0;
                     DownloadPossible = false;
-                    _dataDownloaded = true;
                     IsLoading = false;
                     Task.Run(() =>
                     {
@@ -346,7 +349,7 @@ namespace MediaScene
                     LicenseStatus = SplashScreenMessage.Update_Download;
                 });
 
-                wc.DownloadFileAsync(new Uri("http://downloads.vendor.example/mediascene_data.dym"),
+                wc.DownloadFileAsync(new Uri("https://downloads.vendor.example/mediascene_data.dym"),
                     Path.Combine(Path.GetTempPath(), App.PackageId) + "\\mediascene_data.dym");
             }
         }
