@@ -80,6 +80,7 @@ namespace MediaScene.Tests
         [Fact]
         public void GetArborescenceReadsScenesAndPoisOfAZip()
         {
+            Assert.Null(ConfigManager.LoadEncryptedConfig());
             ConfigManager.LoadConfig();
             var stream = new MemoryStream();
             using (var zip = new ZipFile())

@@ -7,7 +7,7 @@ using System.Windows.Markup;
 namespace MediaScene.Core.Converter
 {
     /// <summary>
-    /// A singleton that is also a markup extension, so XAML can use it inline without a resource
+    /// A shared Instance that is also a markup extension, so XAML can use it inline without a resource
     /// declaration.
     /// </summary>
     public class PercentToScaleConverter : MarkupExtension, IValueConverter
@@ -21,7 +21,7 @@ namespace MediaScene.Core.Converter
             get { return _instance; }
         }
 
-        private PercentToScaleConverter()
+        public PercentToScaleConverter()
         {
         }
 

@@ -142,8 +142,8 @@ namespace MediaScene.Core.Model
             PathSource = currentMedia.FileName;
             MediaPaths = new List<string>();
 
-            // The first .xml entry under the POI folder is taken as its config, whatever its name.
-            var configEntry = zipEntries.FirstOrDefault(zipEntry => zipEntry.FileName.StartsWith(currentMedia.FileName) && splittedName.Length == 4 && zipEntry.FileName.ToLower().EndsWith("xml"));
+            // The first .xml entry directly in the POI folder is taken as its config, whatever its name.
+            var configEntry = zipEntries.FirstOrDefault(zipEntry => zipEntry.FileName.StartsWith(currentMedia.FileName) && zipEntry.FileName.Split('/').Length == 4 && zipEntry.FileName.ToLower().EndsWith("xml"));
             if (configEntry != null)
             {
                 using (var stream = configEntry.OpenReader())

@@ -110,15 +110,15 @@ namespace MediaScene.Core.Utils
 
             AppConfiguration currentConfig = null;
             using (ZipFile zp = GetThemeZipFile())
-                currentConfig = GetArborescence(zp.Entries);
+                if (zp != null)
+                    currentConfig = GetArborescence(zp.Entries);
             _currentAppConfig = currentConfig;
 
             return currentConfig;
         }
 
         /// <summary>
-        /// Returns null when the archive is missing; the caller's using block accepts null, but
-        /// reading Entries on it throws.
+        /// Returns null when the archive is missing; LoadEncryptedConfig then returns no config.
         /// </summary>
         public static ZipFile GetThemeZipFile()
         {
