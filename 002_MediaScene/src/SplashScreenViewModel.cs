@@ -214,7 +214,7 @@ namespace MediaScene
 
         private void OnSettingsRequested()
         {
-            var filePath = Path.Combine(Directory.GetCurrentDirectory(), "MediaScene.Settings.exe");
+            var filePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MediaScene.Settings.exe");
             if (!File.Exists(filePath))
             {
                 return;

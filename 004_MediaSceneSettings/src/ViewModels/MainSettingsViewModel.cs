@@ -716,7 +716,7 @@ namespace MediaScene.Settings.ViewModels
 
         private void AppRequested()
         {
-            var exePath = Path.Combine(Directory.GetCurrentDirectory(), "MediaScene.exe");
+            var exePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MediaScene.exe");
             if (!File.Exists(exePath))
             {
                 return;
