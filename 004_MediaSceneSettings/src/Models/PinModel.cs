@@ -92,12 +92,11 @@ namespace MediaScene.Settings.Models
         }
 
         /// <summary>
-        /// The getter ignores the stored brush and reparses the raw colour string each time, so a
-        /// value without "#" would fail here.
+        /// The brush that the Color setter converted last.
         /// </summary>
         public SolidColorBrush ConvertedColor
         {
-            get => new BrushConverter().ConvertFromString(_color) as SolidColorBrush;
+            get => _convertedColor;
             set
             {
                 _convertedColor = value;

@@ -218,9 +218,8 @@ namespace MediaScene.Settings.ViewModels
             };
             if (dialog.ShowDialog() == true)
             {
-                var ext = Path.GetExtension(dialog.FileName);
+                var ext = Path.GetExtension(dialog.FileName).ToLower();
 
-                // The comparison is case-sensitive, so ".JPG" takes the video branch.
                 if (ext == ".jpg" || ext == ".png" || ext == ".jpeg" || ext == ".bmp")
                 {
                     Model.SceneBackground = new ImageBackground
@@ -325,8 +324,8 @@ namespace MediaScene.Settings.ViewModels
                 {
                     MessageBox.Show($"Erreur lors de la copy du background : {e}", "Erreur",
                         MessageBoxButton.OK, MessageBoxImage.Error);
-                    return;
                 });
+                return;
             }
 
             Model.SceneBackground.MediaPath = newPath;
@@ -370,10 +369,8 @@ namespace MediaScene.Settings.ViewModels
 
                 if (mediaFile != null)
                 {
-                    var ext = Path.GetExtension(mediaFile);
+                    var ext = Path.GetExtension(mediaFile).ToLower();
 
-                    // GetExtension keeps the original case, so "A.PNG" passes the filter above but
-                    // is loaded as a video background.
                     if (ext == ".jpg" || ext == ".png" || ext == ".jpeg" || ext == ".bmp")
                     {
                         Model.SceneBackground = new ImageBackground
@@ -455,13 +452,13 @@ namespace MediaScene.Settings.ViewModels
 
             if (string.IsNullOrEmpty(this.Model.SceneBackground.MediaPath))
             {
-                path = Path.Combine(Directory.GetCurrentDirectory(), "Resources\\defaultImage.jpg");
+                path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources\\defaultImage.jpg");
             }
             else
             {
                 path = this.Model.SceneBackground.MediaPath;
             }
-            var ext = Path.GetExtension(path);
+            var ext = Path.GetExtension(path).ToLower();
 
             if (ext == ".jpg" || ext == ".png" || ext == ".jpeg" || ext == ".bmp")
             {

@@ -359,7 +359,7 @@ namespace MediaScene.Settings.ViewModels
 
         /// <summary>
         /// Removes the scene and selects the first remaining one, which also hides the main screen
-        /// through the CurrentScene setter.
+        /// through the CurrentScene setter; with none left, no scene is current.
         /// </summary>
         private void SceneOnDeleteEvent(Object sender, EventArgs eventArgs)
         {
@@ -369,6 +369,10 @@ namespace MediaScene.Settings.ViewModels
             if (ScenesCollection.Count > 0)
             {
                 CurrentScene = ScenesCollection[0];
+            }
+            else
+            {
+                CurrentScene = null;
             }
         }
     }

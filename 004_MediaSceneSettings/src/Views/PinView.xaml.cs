@@ -112,8 +112,7 @@ namespace MediaScene.Settings.Views
 		{
 			this.MoveDelta(e.GetPosition(null));
 			// The drag ends on leave only when the pin sits at a limit. Otherwise _moving stays
-			// set and the next move over the pin continues it. Touch below uses strict
-			// comparisons.
+			// set and the next move over the pin continues it. Touch below does the same.
 			if (this.ViewModel.Model.PosX <= this.ActualWidth / 2 || this.ViewModel.Model.PosY <= this.ActualHeight || this.ViewModel.Model.PosX >= this.ViewModel.AWidth - this.ActualWidth / 2 || this.ViewModel.Model.PosY >= this.ViewModel.AHeight)
 			{
 				this.MoveCompleted();
@@ -138,7 +137,7 @@ namespace MediaScene.Settings.Views
 		private void PinView_OnTouchLeave(object sender, TouchEventArgs e)
 		{
 			this.MoveDelta(e.GetTouchPoint(Application.Current.MainWindow).Position);
-			if (this.ViewModel.Model.PosX < this.ActualWidth / 2 || this.ViewModel.Model.PosY < this.ActualHeight || this.ViewModel.Model.PosX > this.ViewModel.AWidth - this.ActualWidth / 2 || this.ViewModel.Model.PosY > this.ViewModel.AHeight)
+			if (this.ViewModel.Model.PosX <= this.ActualWidth / 2 || this.ViewModel.Model.PosY <= this.ActualHeight || this.ViewModel.Model.PosX >= this.ViewModel.AWidth - this.ActualWidth / 2 || this.ViewModel.Model.PosY >= this.ViewModel.AHeight)
 			{
 				this.MoveCompleted();
 			}
