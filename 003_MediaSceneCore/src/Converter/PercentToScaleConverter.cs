@@ -7,8 +7,8 @@ using System.Windows.Markup;
 namespace MediaScene.Core.Converter
 {
     /// <summary>
-    /// A shared Instance that is also a markup extension, so XAML can use it inline without a resource
-    /// declaration.
+    /// A shared Instance that is also a markup extension, so XAML can use it inline without a
+    /// resource declaration.
     /// </summary>
     public class PercentToScaleConverter : MarkupExtension, IValueConverter
     {
