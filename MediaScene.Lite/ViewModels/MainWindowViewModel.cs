@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using Dymbrary.ViewModels;
 using MediaScene.Core.Model;
@@ -39,7 +38,6 @@ namespace MediaScene.Lite.ViewModels
         }
 
 
-        private List<SceneViewModel> _scenes;
         private SceneViewModel _scene;
         public SceneViewModel CurrentScene
         {
@@ -56,8 +54,7 @@ namespace MediaScene.Lite.ViewModels
         public bool IsInDemoMode { get; }
 
         public ICommand RotateCommand { get; set; }
-        public ICommand BactButtonComputeCommand { get; set; }
-        private int _index;
+        public ICommand CloseAppCommand { get; set; }
         public MainWindowViewModel()
         {
             // Settings must be loaded before IsClosable is read.
@@ -70,7 +67,6 @@ namespace MediaScene.Lite.ViewModels
                 var source = new SceneViewModel();
                 source.LoadDatas(ConfigManager.GetNextScene());
                 CurrentScene = source;
-                _index = 0;
             }
 
             LogoPath = ConfigManager.ConfigInstance?.LogoPath;
@@ -78,7 +74,7 @@ namespace MediaScene.Lite.ViewModels
             IsInDemoMode = ConfigManager.IsInDemoMode;
 
             RotateCommand = new DelegateCommand(OnRotate);
-            BactButtonComputeCommand = new DelegateCommand(OnBackButtonCompute);
+            CloseAppCommand = new DelegateCommand(OnCloseApp);
 
             SettingsManager.StartSceneTimer(OnSceneTimer);
             SettingsManager.StartPoiMinimizerTimer((sender, args) => CurrentScene?.CloseAll());
@@ -101,7 +97,7 @@ namespace MediaScene.Lite.ViewModels
         /// <summary>
         /// Ends the app by killing the process, as Alt+F4 does in MainWindow.
         /// </summary>
-        private void OnBackButtonCompute()
+        private void OnCloseApp()
         {
             Process.GetCurrentProcess().Kill();
         }

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using MediaScene.Core.Utils;
 using MediaScene.Lite.ViewModels;
 using Prism.Commands;
 
@@ -12,7 +11,7 @@ namespace MediaScene.Lite.Views
     /// </summary>
     public class Scene:Control
     {
-        private MediaElement _medialElement;
+        private MediaElement _mediaElement;
         static Scene()
         {
             DefaultStyleKeyProperty.OverrideMetadata(typeof(Scene), new FrameworkPropertyMetadata(typeof(Scene)));
@@ -33,49 +32,22 @@ namespace MediaScene.Lite.Views
 
         /// <summary>
         /// Acts only if the part myMediaElement is a UserControl whose content is currently a
-        /// MediaElement. The selector cast throws if the selector is not a
-        /// BackgroundTemplateSelector.
+        /// MediaElement.
         /// </summary>
-        private void ExecuteMethod()
+        private void StopMediaElement()
         {
-            var ctr2 =Template.FindName("myMediaElement", this) as UserControl;
+            var background = Template.FindName("myMediaElement", this) as UserControl;
 
-            if (ctr2 != null)
+            if (background != null)
             {
-                FindVisualChild<UserControl>(this);
-
-                var dddd = (BackgroundTemplateSelector)ctr2.ContentTemplateSelector;
-                DataTemplate template = dddd.VideoTemplate;
-
-                if (ctr2.Content is MediaElement)
+                if (background.Content is MediaElement)
                 {
-                    _medialElement = ctr2.Content as MediaElement;
-                    _medialElement.Pause();
-                    _medialElement.Stop();
-                    _medialElement = null;
+                    _mediaElement = background.Content as MediaElement;
+                    _mediaElement.Pause();
+                    _mediaElement.Stop();
+                    _mediaElement = null;
                 }
             }
-        }
-        /// <summary>
-        /// Depth-first search that returns the first visual descendant of type TChildItem, or null;
-        /// obj itself is never tested.
-        /// </summary>
-        private TChildItem FindVisualChild<TChildItem>(DependencyObject obj)
-    where TChildItem : DependencyObject
-        {
-            for (int i = 0; i < System.Windows.Media.VisualTreeHelper.GetChildrenCount(obj); i++)
-            {
-                var child = System.Windows.Media.VisualTreeHelper.GetChild(obj, i);
-                if (child != null && child is TChildItem)
-                    return (TChildItem)child;
-                else
-                {
-                    var childOfChild = FindVisualChild<TChildItem>(child);
-                    if (childOfChild != null)
-                        return childOfChild;
-                }
-            }
-            return null;
         }
         private void OnLoaded(object sender, RoutedEventArgs routedEventArgs)
         {
@@ -83,7 +55,7 @@ namespace MediaScene.Lite.Views
             // on every Loaded.
             if (!DesignerProperties.GetIsInDesignMode(this) && ViewModel != null)
             {
-                ViewModel.UnloadMediaElement = new DelegateCommand(ExecuteMethod);
+                ViewModel.UnloadMediaElement = new DelegateCommand(StopMediaElement);
             }
         }
     }

@@ -149,11 +149,11 @@ namespace MediaScene.Lite.Views.Poi
                         }
                     }
 
-                    var gr = (Grid)((mainWindow.Content as Viewbox).Child as Grid);
+                    var grid = (mainWindow.Content as Viewbox).Child as Grid;
 
                     // The third argument is (2 × ActualWidth, −2.5 × ActualHeight); for a 100×40
                     // view that is (200, −100).
-                    if (this.IsPastBoundaryNoTolerance(gr, out correction,
+                    if (this.IsPastBoundaryNoTolerance(grid, out correction,
                                                           new Vector(ActualWidth * 2, -ActualHeight * 2.5)))
                     {
                         // The target starts from the current offset, so corrections add up: offset
