@@ -49,21 +49,21 @@ namespace MediaScene.Core.Model
         /// a 1920x1080 screen, PosX 0.5 gives X=960. MediaPaths stays null when config.xml is
         /// absent or the folder is empty, and Scene drops such points.
         /// </summary>
-        public PointOfInterest(string currentMedia)
+        public PointOfInterest(string poiFolder)
         {
             Rectangle resolution = Screen.PrimaryScreen.Bounds;
             int width = resolution.Width;
             int height = resolution.Height;
 
             _position = new Point();
-            string[] files = Directory.GetFiles(currentMedia + "\\");
+            string[] files = Directory.GetFiles(poiFolder + "\\");
 
-            Name = Path.GetFileName(currentMedia);
-            PathSource = currentMedia;
+            Name = Path.GetFileName(poiFolder);
+            PathSource = poiFolder;
 
-            if (File.Exists(currentMedia + "\\config.xml") && files.Any())
+            if (File.Exists(poiFolder + "\\config.xml") && files.Any())
             {
-                IEnumerable<XElement> settings = XDocument.Load(currentMedia + "\\config.xml").Descendants("Poi");
+                IEnumerable<XElement> settings = XDocument.Load(poiFolder + "\\config.xml").Descendants("Poi");
 
                 if (settings.Any() && !Equals(settings, XElement.EmptySequence))
                 {
@@ -134,16 +134,16 @@ namespace MediaScene.Core.Model
         /// is the part before the trailing empty one. Here PosX and PosY are used raw, not scaled
         /// to the screen. A missing element throws a NullReferenceException.
         /// </summary>
-        public PointOfInterest(ZipEntry currentMedia, ICollection<ZipEntry> zipEntries)
+        public PointOfInterest(ZipEntry poiEntry, ICollection<ZipEntry> zipEntries)
         {
-            string[] splittedName = currentMedia.FileName.Split('/');
+            string[] splittedName = poiEntry.FileName.Split('/');
             Name = splittedName[splittedName.Length - 2];
 
-            PathSource = currentMedia.FileName;
+            PathSource = poiEntry.FileName;
             MediaPaths = new List<string>();
 
             // The first .xml entry directly in the POI folder is taken as its config, whatever its name.
-            var configEntry = zipEntries.FirstOrDefault(zipEntry => zipEntry.FileName.StartsWith(currentMedia.FileName) && zipEntry.FileName.Split('/').Length == 4 && zipEntry.FileName.ToLower().EndsWith("xml"));
+            var configEntry = zipEntries.FirstOrDefault(zipEntry => zipEntry.FileName.StartsWith(poiEntry.FileName) && zipEntry.FileName.Split('/').Length == 4 && zipEntry.FileName.ToLower().EndsWith("xml"));
             if (configEntry != null)
             {
                 using (var stream = configEntry.OpenReader())
@@ -171,7 +171,7 @@ namespace MediaScene.Core.Model
                 }
             }
 
-            foreach (var entry in zipEntries.Where(entry => entry.FileName.StartsWith(currentMedia.FileName)).Where(
+            foreach (var entry in zipEntries.Where(entry => entry.FileName.StartsWith(poiEntry.FileName)).Where(
                 zipEntry =>
                 {
                     // Only direct children are kept (four parts), which excludes files in the
@@ -203,8 +203,7 @@ namespace MediaScene.Core.Model
         /// </summary>
         public string GetPreviewFile(string media)
         {
-            var previewMedia = Directory.GetFiles(Path.GetDirectoryName(media) + "\\Preview").FirstOrDefault(file => Path.GetFileNameWithoutExtension(media) == Path.GetFileNameWithoutExtension(file));
-            return previewMedia;
+            return Directory.GetFiles(Path.GetDirectoryName(media) + "\\Preview").FirstOrDefault(file => Path.GetFileNameWithoutExtension(media) == Path.GetFileNameWithoutExtension(file));
         }
 
         /// <summary>

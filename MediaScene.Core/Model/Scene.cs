@@ -18,23 +18,23 @@ namespace MediaScene.Core.Model
         /// Folders without subdirectories leave every property null, including PointsOfInterest.
         /// The first image or video at the scene root is the background.
         /// </summary>
-        public Scene(string existingPOI, int limitPoiPerScene)
+        public Scene(string sceneFolder, int limitPoiPerScene)
         {
-            if (Directory.GetDirectories(existingPOI + "\\").Any())
+            if (Directory.GetDirectories(sceneFolder + "\\").Any())
             {
 
                 PointsOfInterest = new List<PointOfInterest>();
 
-                Name = Path.GetFileName(existingPOI);
+                Name = Path.GetFileName(sceneFolder);
 
-                string directory = Directory.GetFiles(existingPOI).FirstOrDefault(file => file.ToLower().EndsWith("png") || file.ToLower().EndsWith("jpg") || file.ToLower().EndsWith("jpeg") || file.ToLower().EndsWith("bmp") || file.ToLower().EndsWith("mp4") || file.ToLower().EndsWith("avi") || file.ToLower().EndsWith("mpeg") || file.ToLower().EndsWith("mov") || file.ToLower().EndsWith("wmv"));
+                string background = Directory.GetFiles(sceneFolder).FirstOrDefault(file => file.ToLower().EndsWith("png") || file.ToLower().EndsWith("jpg") || file.ToLower().EndsWith("jpeg") || file.ToLower().EndsWith("bmp") || file.ToLower().EndsWith("mp4") || file.ToLower().EndsWith("avi") || file.ToLower().EndsWith("mpeg") || file.ToLower().EndsWith("mov") || file.ToLower().EndsWith("wmv"));
 
-                if (directory != null)
-                    BackgroundPath = directory;
+                if (background != null)
+                    BackgroundPath = background;
 
                 // The POI count is capped by the license. Capped folders count even if they are
                 // later dropped for having no media.
-                var allPoi = Directory.GetDirectories(existingPOI + "\\").Take(limitPoiPerScene);
+                var allPoi = Directory.GetDirectories(sceneFolder + "\\").Take(limitPoiPerScene);
 
                 foreach (string poi in allPoi)
                 {

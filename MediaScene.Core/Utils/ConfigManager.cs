@@ -17,7 +17,7 @@ namespace MediaScene.Core.Utils
         public static string DataFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Bellabex\\Mediascene\\";
         static int _currentScene = -1;
         static string _destinationFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Bellabex";
-        static MediaScene.Core.Model.AppConfiguration _currentAppConfig;
+        static AppConfiguration _currentAppConfig;
         private static MediasceneRights _mediaSceneRights;
         /// <summary>
         /// Demo mode is the inverse of the license check; reading it before LoadConfig or
@@ -109,9 +109,9 @@ namespace MediaScene.Core.Utils
             GetLicenceRights();
 
             AppConfiguration currentConfig = null;
-            using (ZipFile zp = GetThemeZipFile())
-                if (zp != null)
-                    currentConfig = GetArborescence(zp.Entries);
+            using (ZipFile zip = GetThemeZipFile())
+                if (zip != null)
+                    currentConfig = GetArborescence(zip.Entries);
             _currentAppConfig = currentConfig;
 
             return currentConfig;
@@ -162,7 +162,7 @@ namespace MediaScene.Core.Utils
         {
             try
             {
-                ExtractZipFile(@"C:\ProgramData\Bellabex\MediaScene - Copie.zip");
+                ExtractZipFile(ZIP_FILE_LOCATION);
             }
             catch (Exception ex)
             {
