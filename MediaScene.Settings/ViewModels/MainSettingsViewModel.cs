@@ -342,8 +342,7 @@ namespace MediaScene.Settings.ViewModels
             }
             catch (Exception ex)
             {
-                var e = ex;
-                Application.Current.Dispatcher.Invoke((() => MessageBox.Show("Erreur d'acces au dossier " + directory + " : " + e.ToString(), "Erreur", MessageBoxButton.OK, MessageBoxImage.Error)));
+                Application.Current.Dispatcher.Invoke((() => MessageBox.Show("Erreur d'acces au dossier " + directory + " : " + ex.ToString(), "Erreur", MessageBoxButton.OK, MessageBoxImage.Error)));
             }
 
             if (Path.GetDirectoryName(LogoPath) != directory)
@@ -383,16 +382,15 @@ namespace MediaScene.Settings.ViewModels
             // Security
             try
             {
-                foreach (var fsi in Directory.GetFiles(directory))
+                foreach (var file in Directory.GetFiles(directory))
                 {
-                    WriteAcl(fsi);
+                    WriteAcl(file);
                 }
 
             }
             catch (Exception ex)
             {
-                var e = ex;
-                Application.Current.Dispatcher.Invoke((() => MessageBox.Show("Erreur d'acces au dossier " + directory + " : " + e.ToString(), "Erreur", MessageBoxButton.OK, MessageBoxImage.Error)));
+                Application.Current.Dispatcher.Invoke((() => MessageBox.Show("Erreur d'acces au dossier " + directory + " : " + ex.ToString(), "Erreur", MessageBoxButton.OK, MessageBoxImage.Error)));
             }
         }
 
@@ -439,11 +437,11 @@ namespace MediaScene.Settings.ViewModels
         /// </summary>
         private void OnSelectLogo()
         {
-            var LogoPathDialog = new OpenFileDialog { DefaultExt = ".jpg", Filter = "Image files (*.jpg,*.jpeg,*.png,*.bmp)|*.jpg;*.jpeg;*.png;*.bmp|All files (*.*)|*.*" };
+            var logoPathDialog = new OpenFileDialog { DefaultExt = ".jpg", Filter = "Image files (*.jpg,*.jpeg,*.png,*.bmp)|*.jpg;*.jpeg;*.png;*.bmp|All files (*.*)|*.*" };
 
-            if (LogoPathDialog.ShowDialog() == true)
+            if (logoPathDialog.ShowDialog() == true)
             {
-                LogoPath = LogoPathDialog.FileName;
+                LogoPath = logoPathDialog.FileName;
             }
         }
 
@@ -468,18 +466,18 @@ namespace MediaScene.Settings.ViewModels
             using (var reader = XmlReader.Create(path + "\\Settings.xml"))
             {
                 var xmlDoc = XDocument.Load(reader);
-                var sTimer = 0;
-                var iTimer = 0;
+                var switchTimer = 0;
+                var idleTimer = 0;
                 var isClosable = false;
                 var isLogoHidden = false;
                 //Load all properties as a string
                 if (xmlDoc.Descendants("SwitchTimer").Any() && !Equals(xmlDoc.Descendants("SwitchTimer"), XElement.EmptySequence))
                 {
-                    sTimer = Convert.ToInt32(xmlDoc.Descendants("SwitchTimer").ElementAt(0).Value.ToString(CultureInfo.InvariantCulture));
+                    switchTimer = Convert.ToInt32(xmlDoc.Descendants("SwitchTimer").ElementAt(0).Value.ToString(CultureInfo.InvariantCulture));
                 }
                 if (xmlDoc.Descendants("IdleTimer").Any() && !Equals(xmlDoc.Descendants("IdleTimer"), XElement.EmptySequence))
                 {
-                    iTimer = Convert.ToInt32(xmlDoc.Descendants("IdleTimer").ElementAt(0).Value.ToString(CultureInfo.InvariantCulture));
+                    idleTimer = Convert.ToInt32(xmlDoc.Descendants("IdleTimer").ElementAt(0).Value.ToString(CultureInfo.InvariantCulture));
                 }
                 if (xmlDoc.Descendants("IsClosable").Any() && !Equals(xmlDoc.Descendants("IsClosable"), XElement.EmptySequence))
                 {
@@ -491,8 +489,8 @@ namespace MediaScene.Settings.ViewModels
                 }
 
                 //And fill labels
-                SwitchTimer = sTimer;
-                IdleTimer = iTimer;
+                SwitchTimer = switchTimer;
+                IdleTimer = idleTimer;
                 IsClosable = isClosable;
                 IsLogoHidden = isLogoHidden;
             }

@@ -257,9 +257,9 @@ namespace MediaScene.Settings.ViewModels
             }
             if (PinsCollection != null)
             {
-                foreach (var childControl in PinsCollection.Where(pinViewModel => !pinViewModel.CanSave()))
+                foreach (var pin in PinsCollection.Where(pinViewModel => !pinViewModel.CanSave()))
                 {
-                    errorMsg = "Problème avec " + childControl.Model.Name + " : " + childControl.ErrorMsg;
+                    errorMsg = "Problème avec " + pin.Model.Name + " : " + pin.ErrorMsg;
                 }
             }
 
@@ -277,8 +277,7 @@ namespace MediaScene.Settings.ViewModels
             // runs, because this method is called from worker threads.
             Application.Current.Dispatcher.Invoke(() =>
             {
-                PinViewModel currentPin = null;
-                CurrentPin = currentPin;
+                CurrentPin = null;
             });
             string newFolder = Path.Combine(dir, Model.SceneName);
 
@@ -297,11 +296,11 @@ namespace MediaScene.Settings.ViewModels
             foreach (var pin in PinsCollection)
             {
                 var newName = pin.Model.Name;
-                foreach (var pin1 in PinsCollection)
+                foreach (var other in PinsCollection)
                 {
-                    if (pin1.Model.Name == newName && pin != pin1)
+                    if (other.Model.Name == newName && pin != other)
                     {
-                        pin1.Model.Name += "- Copie";
+                        other.Model.Name += "- Copie";
                     }
                 }
             }
@@ -393,17 +392,16 @@ namespace MediaScene.Settings.ViewModels
                 {
                     MessageBox.Show($"Erreur d'acces au dossier {path} : {e}", "Erreur",
                         MessageBoxButton.OK, MessageBoxImage.Error);
-                    return;
                 });
             }
 
             Limit = nbPinPerScene;
 
-            var items = Directory.GetDirectories(path);
+            var directories = Directory.GetDirectories(path);
             // Subfolders past Limit are ignored, which caps loaded pins at the licence count.
-            for (var i = 0; i < Math.Min(Limit, items.Count()); i++)
+            for (var i = 0; i < Math.Min(Limit, directories.Count()); i++)
             {
-                var dir = items[i];
+                var dir = directories[i];
                 var pin = new PinViewModel
                 {
                     Model = new PinModel
@@ -488,7 +486,6 @@ namespace MediaScene.Settings.ViewModels
                         MessageBox.Show($"Erreur lors de la recuperation des valeurs width/height video dans " +
                                         $"SceneViewModel.Refresh() : {e}", "Erreur",
                             MessageBoxButton.OK, MessageBoxImage.Error);
-                        return;
                     });
                 }
             }

@@ -30,7 +30,7 @@ namespace MediaScene.Settings.ViewModels
         private bool _isLoading;
         private bool _popupIsOpen;
         private string _errorMsg;
-        private SolidColorBrush _popupBrackground;
+        private SolidColorBrush _popupBackground;
         private SolidColorBrush _textColor;
 
         public MainSettingsViewModel MainSettings
@@ -55,7 +55,7 @@ namespace MediaScene.Settings.ViewModels
                 if (value != null)
                 {
                     MainSettings.ButtonState = EButtonState.Default;
-                    MainScreenDispalyed = false;
+                    MainScreenDisplayed = false;
                     RectangleColor = (SolidColorBrush) new BrushConverter().ConvertFrom("#FF0B537B");
                 }
 
@@ -64,13 +64,13 @@ namespace MediaScene.Settings.ViewModels
             }
         }
         
-        public bool MainScreenDispalyed
+        public bool MainScreenDisplayed
         {
             get => _mainScreenDisplayed;
             set
             {
                 _mainScreenDisplayed = value;
-                OnPropertyChanged("MainScreenDispalyed");
+                OnPropertyChanged("MainScreenDisplayed");
             }
         }
         public SolidColorBrush RectangleColor
@@ -111,10 +111,10 @@ namespace MediaScene.Settings.ViewModels
         }
         public SolidColorBrush PopupBackground
         {
-            get => _popupBrackground;
+            get => _popupBackground;
             set
             {
-                _popupBrackground = value;
+                _popupBackground = value;
                 OnPropertyChanged("PopupBackground");
             }
         }
@@ -135,7 +135,7 @@ namespace MediaScene.Settings.ViewModels
         public ShellViewModel()
         {
             IsLoading = true;
-            MainScreenDispalyed = true;
+            MainScreenDisplayed = true;
             CloseCommand = new DelegateCommand(OnClose);
             AddSceneCommand = new DelegateCommand(OnAddScene);
             SaveCommand = new DelegateCommand(Save);
@@ -169,10 +169,10 @@ namespace MediaScene.Settings.ViewModels
         /// </summary>
         private void Load(string path)
         {
-            var coll = Directory.GetDirectories(path);
-            for (var i = 0; i < Math.Min(App.MediaSceneRights.RightDetail.SceneLimit, coll.Count()); i++)
+            var directories = Directory.GetDirectories(path);
+            for (var i = 0; i < Math.Min(App.MediaSceneRights.RightDetail.SceneLimit, directories.Count()); i++)
             {
-                var dir = coll[i];
+                var dir = directories[i];
 
                 var scene = new SceneViewModel()
                 {
@@ -191,10 +191,10 @@ namespace MediaScene.Settings.ViewModels
 
         private void Unload()
         {
-            foreach (var scenes in ScenesCollection)
+            foreach (var scene in ScenesCollection)
             {
-                scenes.Dispose();
-                scenes.DeleteEvent -= SceneOnDeleteEvent;
+                scene.Dispose();
+                scene.DeleteEvent -= SceneOnDeleteEvent;
             }
             Application.Current.Dispatcher.Invoke(() => ScenesCollection.Clear());
         }
@@ -217,9 +217,7 @@ namespace MediaScene.Settings.ViewModels
 
             Task.Run(() =>
             {
-                var canSave = true;
-
-                canSave = MainSettings.CanSave(out errorMsg);
+                var canSave = MainSettings.CanSave(out errorMsg);
                 if (canSave)
                 {
                     // Scenes are validated in parallel, and errorMsg is shared, so with several
@@ -242,11 +240,11 @@ namespace MediaScene.Settings.ViewModels
                     foreach (var scene in ScenesCollection)
                     {
                         var newName = scene.Model.SceneName;
-                        foreach (var scene1 in ScenesCollection)
+                        foreach (var other in ScenesCollection)
                         {
-                            if (scene1.Model.SceneName == newName && scene != scene1)
+                            if (other.Model.SceneName == newName && scene != other)
                             {
-                                scene1.Model.SceneName += "- Copie";
+                                other.Model.SceneName += "- Copie";
                             }
                         }
                     }
@@ -353,7 +351,7 @@ namespace MediaScene.Settings.ViewModels
         {
             MainSettings.ButtonState = EButtonState.Pressed;
             RectangleColor = (SolidColorBrush) new BrushConverter().ConvertFrom("#FFFFFFFF");
-            MainScreenDispalyed = true;
+            MainScreenDisplayed = true;
             CurrentScene = null;
         }
 

@@ -105,7 +105,6 @@ namespace MediaScene.Settings.ViewModels
                     {
                         MessageBox.Show($"Erreur lors de la copie de faire une preview de la video : {e}", "Erreur",
                             MessageBoxButton.OK, MessageBoxImage.Error);
-                        return;
                     });
                 }
             }
@@ -142,7 +141,6 @@ namespace MediaScene.Settings.ViewModels
                 {
                     MessageBox.Show($"Erreur lors de la copie de faire une preview de la video : {e}", "Erreur",
                         MessageBoxButton.OK, MessageBoxImage.Error);
-                    return;
                 });
             }
         }

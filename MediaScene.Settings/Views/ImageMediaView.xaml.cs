@@ -64,19 +64,19 @@ namespace MediaScene.Settings.Views
 		private void Dispose()
 		{
 			if (this.Dispatcher.CheckAccess())
-				this.Dispatcher.Invoke((Action)(()=>{
+				this.Dispatcher.Invoke(()=>{
 					if (Image != null)
 					{
 						var bitmapImage = Image.Source as BitmapImage;
 						if (bitmapImage != null && Image.Source != null && bitmapImage.StreamSource != null)
 						{
-							(Image.Source as BitmapImage).StreamSource.Dispose();
+							bitmapImage.StreamSource.Dispose();
 							Image.Source = null;
 						}
 						// Dropping the reference makes later calls skip the block.
 						Image = null;
 					}
-				}));
+				});
 		}
 	}
 }

@@ -25,13 +25,13 @@ namespace MediaScene.Settings.Views
 		/// Each click on this rectangle flips IsClosable, and each click on the other flips
 		/// IsLogoHidden.
 		/// </summary>
-		private void UIElement_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+		private void IsClosable_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
 		{
 			if (this.ViewModel != null)
 				this.ViewModel.IsClosable = !this.ViewModel.IsClosable;
 		}
 
-		private void Rectangle_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+		private void IsLogoHidden_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
 		{
 			if (this.ViewModel != null)
 				this.ViewModel.IsLogoHidden = !this.ViewModel.IsLogoHidden;

@@ -50,20 +50,19 @@ namespace MediaScene.Settings.Views
 		/// Each move is measured from these fixed origins, not step by step, so small errors do not
 		/// add up.
 		/// </summary>
-		private void MoveStarted(Point e)
+		private void MoveStarted(Point position)
 		{
-			this._originMouse = e;
+			this._originMouse = position;
 			this._originPos = new Point(this.ViewModel.Model.PosX, this.ViewModel.Model.PosY);
 			this._moving = true;
 		}
 
-		private void MoveDelta(Point e)
+		private void MoveDelta(Point position)
 		{
 			if (this._moving)
 			{
-				var mousePos = e;   // position de la souris
-				this._deltaX = mousePos.X - this._originMouse.X;
-				this._deltaY = mousePos.Y - this._originMouse.Y;
+				this._deltaX = position.X - this._originMouse.X;
+				this._deltaY = position.Y - this._originMouse.Y;
 
 				// Keeps PosX at least half the pin width from each edge. With width 40 and AWidth
 				// 800, PosX stays in 20..780.

@@ -40,9 +40,9 @@ namespace MediaScene.Settings.Views
 			{
 				var timer = new DispatcherTimer();
 				timer.Interval = new TimeSpan(0,0,0,0,100);
-				timer.Tick += (by, @as) =>
+				timer.Tick += (tickSender, tickArgs) =>
 				{
-					this.Background.Dispatcher.Invoke(((Action)(() =>
+					this.Background.Dispatcher.Invoke(() =>
 					{
 						if (ViewModel == null)
 							timer.Stop();
@@ -51,7 +51,7 @@ namespace MediaScene.Settings.Views
 							ViewModel.Refresh(this.Background.ActualWidth, this.Background.ActualHeight);
 							timer.Stop();
 						}
-					})));
+					});
 				};
 				timer.Start();
 			})));
