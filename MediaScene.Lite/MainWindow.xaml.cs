@@ -69,7 +69,7 @@ namespace MediaScene.Lite
             SettingsManager.RestartTimer(SettingsManager.POIMinimizerTimer);
         }
 
-        private void ScreenSaver_OnKeyDown(object sender, KeyEventArgs e)
+        private void Window_OnPreviewKeyDown(object sender, KeyEventArgs e)
         {
             // Alt+F4 arrives as Key.System with the real key in SystemKey; PreviewKeyDown sees it
             // before any child element.
